@@ -294,7 +294,7 @@ namespace EverythingMotive.Resources
                     "Perk_PerkMotive",
                     "Perk_MasochistMotive",
                     "Perk_TriggerMotive",
-                    "Perk_ColdMotive"
+                    "Perk_Chimney_ColdMotive"
                 };
                 return CreateMotive("Motive Motive", descStuff, new List<PerkModule>(1)
                 {

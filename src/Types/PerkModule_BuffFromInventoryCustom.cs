@@ -92,9 +92,11 @@ namespace EverythingMotive.Types
         {
         // Counts items, not kinds, so three identical foods count 3. With ItemTag, an item counts
         // once however many of its tags match.
-        return Enumerable.Count(Inventory.instance.GetItems(true, checkHands, true), item => (lookupSet.Count == 0
-                   || (lookupKind == Kind.ItemTag ? item.itemTags.Any(p => lookupSet.Contains(p)) : lookupSet.Contains(item.prefabName))));
+        return Enumerable.Count(Inventory.instance.GetItems(true, checkHands, true), ItemInLookup);
         }
+
+        public bool ItemInLookup(Item item) => (lookupSet.Count == 0
+                   || (lookupKind == Kind.ItemTag ? item.itemTags.Any(p => lookupSet.Contains(p)) : lookupSet.Contains(item.prefabName)));
 
         public override void OnDestroy(Perk p)
         {

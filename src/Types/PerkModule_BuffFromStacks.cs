@@ -80,7 +80,7 @@ namespace EverythingMotive.Types
                 .GroupBy(x => string.IsNullOrWhiteSpace(x.itemTag) ? x.prefabName : x.itemTag);
 
         public bool ItemInStack(Item item) =>
-            ItemsGroupedByStacks.Where(x => x.Count() > 1).SelectMany(x => x).Any((Func<Item, bool>) (x => x.itemTag == item.itemTag || x.prefabName == item.prefabName));
+            ItemsGroupedByStacks.Where(x => x.Count() > 1).Any(x => x.Key == (string.IsNullOrWhiteSpace(item.itemTag) ? item.prefabName : item.itemTag));
 
         /// <summary>
         /// Counts only groups of two or more. For example, 3 such groups give 1 + 3 × 0.25 = 1.75

@@ -1,0 +1,51 @@
+// Stand-in for the mod loader BepInEx: the plugin attribute, the plugin base class and its log source.
+using System;
+using System.Reflection;
+using BepInEx.Logging;
+using UnityEngine;
+
+namespace BepInEx
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public class BepInPlugin : Attribute
+    {
+        public BepInPlugin(string GUID, string Name, string Version)
+        {
+            this.GUID = GUID;
+            this.Name = Name;
+            this.Version = new Version(Version);
+        }
+
+        public string GUID { get; }
+        public string Name { get; }
+        public Version Version { get; }
+    }
+
+    public abstract class BaseUnityPlugin : MonoBehaviour
+    {
+        protected BaseUnityPlugin()
+        {
+            Logger = new ManualLogSource(GetType().GetCustomAttribute<BepInPlugin>().Name);
+        }
+
+        protected ManualLogSource Logger { get; }
+    }
+}
+
+namespace BepInEx.Logging
+{
+    public class ManualLogSource
+    {
+        public ManualLogSource(string sourceName)
+        {
+            SourceName = sourceName;
+        }
+
+        public string SourceName { get; }
+
+        public void LogInfo(object data)
+        {
+            Console.WriteLine($"[Info   :{SourceName}] {data}");
+        }
+    }
+}

@@ -38,7 +38,7 @@ namespace EverythingMotive.Tests
                 { "Perk_SkeletalMotive", "Skeletal Motive" }, { "Perk_SteelMotive", "Steel Motive" },
                 { "Perk_TriggerMotive", "Trigger Motive" }
             };
-            Assert.NotNull(Host.Log);
+            Assert.NotNull(Host.Log); // the host has started
             Assert.Equal(15, CL_AssetManager.perkAssets.Count);
             Assert.Equal("Survival Mode", CL_AssetManager.GetPerkAsset(Program.SurvivalModeBindingId).title);
             for (int i = 0; i < perks.GetLength(0); i++)

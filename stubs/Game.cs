@@ -43,11 +43,11 @@ public class Perk : ScriptableObject
     /// </summary>
     public string GetDescription()
     {
-        return Regex.Replace(description, @"\{(%?)(\w+)\}", match =>
+        return Regex.Replace(description, @"\{(%?\w+)\}", match =>
         {
             foreach (PerkModule module in modules)
             {
-                string value = module.GetDescriptionFromKey(match.Groups[1].Value + match.Groups[2].Value);
+                string value = module.GetDescriptionFromKey(match.Groups[1].Value);
                 if (value != "")
                     return value;
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using EverythingMotive.Patches;
 using UnityEngine;
 
 namespace EverythingMotive.Example
@@ -12,8 +13,6 @@ namespace EverythingMotive.Example
     /// </summary>
     public static class Program
     {
-        public const string SurvivalModeBindingId = "Perk_Binding_SurvivalMode";
-
         public static void Main(string[] args)
         {
             Start();
@@ -43,7 +42,7 @@ namespace EverythingMotive.Example
         public static void Start()
         {
             new GameObject("BepInEx_Manager").AddComponent<Plugin>();
-            CL_AssetManager.perkAssets.Add(GamePerk(SurvivalModeBindingId, "Survival Mode"));
+            CL_AssetManager.perkAssets.Add(GamePerk(PlayerAddPerk.SurvivalModeBindingId, "Survival Mode"));
             CL_AssetManager.LoadAssets();
         }
 

@@ -202,7 +202,7 @@ public class ENT_Player : MonoBehaviour
     /// </summary>
     public void Update()
     {
-        foreach (PerkModule module in perks.SelectMany(p => p.modules).ToList())
+        foreach (PerkModule module in perks.SelectMany(p => p.modules))
             module.Update();
     }
 }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
-using EverythingMotive.Example;
+using EverythingMotive.Patches;
 using EverythingMotive.Resources;
 using EverythingMotive.Types;
 using HarmonyLib;
@@ -40,7 +40,7 @@ namespace EverythingMotive.Tests
             };
             Assert.NotNull(Host.Log); // the host has started
             Assert.Equal(15, CL_AssetManager.perkAssets.Count);
-            Assert.Equal("Survival Mode", CL_AssetManager.GetPerkAsset(Program.SurvivalModeBindingId).title);
+            Assert.Equal("Survival Mode", CL_AssetManager.GetPerkAsset(PlayerAddPerk.SurvivalModeBindingId).title);
             for (int i = 0; i < perks.GetLength(0); i++)
             {
                 Perk perk = CL_AssetManager.GetPerkAsset(perks[i, 0]);
@@ -114,13 +114,13 @@ namespace EverythingMotive.Tests
         public void MasochistMotive_AddsTheSurvivalModeBindingOnce()
         {
             ENT_Player player = Host.Play(new[] { "Masochist Motive", "Masochist Motive" });
-            Assert.Equal(1, player.perks.Find(p => p.id == Program.SurvivalModeBindingId).stackAmount);
+            Assert.Equal(1, player.perks.Find(p => p.id == PlayerAddPerk.SurvivalModeBindingId).stackAmount);
 
-            player = Host.Play(new[] { Program.SurvivalModeBindingId, "Masochist Motive" });
-            Assert.Equal(1, player.perks.Find(p => p.id == Program.SurvivalModeBindingId).stackAmount);
+            player = Host.Play(new[] { PlayerAddPerk.SurvivalModeBindingId, "Masochist Motive" });
+            Assert.Equal(1, player.perks.Find(p => p.id == PlayerAddPerk.SurvivalModeBindingId).stackAmount);
 
             player = Host.Play(new[] { "Climber Motive" });
-            Assert.DoesNotContain(player.perks, p => p.id == Program.SurvivalModeBindingId);
+            Assert.DoesNotContain(player.perks, p => p.id == PlayerAddPerk.SurvivalModeBindingId);
         }
 
         [Fact]

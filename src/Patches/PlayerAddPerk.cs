@@ -9,7 +9,7 @@ namespace EverythingMotive.Patches
     [HarmonyPatch(typeof(ENT_Player), nameof(ENT_Player.AddPerk))]
     public class PlayerAddPerk
     {
-        private const string SurvivalModeBindingId = "Perk_Binding_SurvivalMode";
+        public const string SurvivalModeBindingId = "Perk_Binding_SurvivalMode";
 
         [HarmonyPostfix]
         private static void AddSurvivalMode(ENT_Player __instance, Perk perk)

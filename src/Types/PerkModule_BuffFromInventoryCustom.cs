@@ -128,7 +128,7 @@ namespace EverythingMotive.Types
                 case "bfic_items":
                     return GetMults();
                 default:
-                    return base.GetStatBuff(key);
+                    return base.GetStatBuff(key, total);
             }
         }
 

@@ -113,7 +113,7 @@ namespace EverythingMotive.Types
                 case "bfp_items":
                     return GetMults();
                 default:
-                    return base.GetStatBuff(key);
+                    return base.GetStatBuff(key, total);
             }
         }
 

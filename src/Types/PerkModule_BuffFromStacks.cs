@@ -123,7 +123,7 @@ namespace EverythingMotive.Types
                 case "em_stacks":
                     return GetStacks(false);
                 default:
-                    return base.GetStatBuff(key);
+                    return base.GetStatBuff(key, total);
             }
         }
 

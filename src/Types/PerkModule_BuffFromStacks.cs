@@ -77,10 +77,12 @@ namespace EverythingMotive.Types
         /// </summary>
         private IEnumerable<IGrouping<string, Item>> ItemsGroupedByStacks =>
             Inventory.instance.GetItems(true, checkHands, true)
-                .GroupBy(x => string.IsNullOrWhiteSpace(x.itemTag) ? x.prefabName : x.itemTag);
+                .GroupBy(StackKey);
+
+        private static string StackKey(Item item) => string.IsNullOrWhiteSpace(item.itemTag) ? item.prefabName : item.itemTag;
 
         public bool ItemInStack(Item item) =>
-            ItemsGroupedByStacks.Where(x => x.Count() > 1).Any(x => x.Key == (string.IsNullOrWhiteSpace(item.itemTag) ? item.prefabName : item.itemTag));
+            ItemsGroupedByStacks.Where(x => x.Count() > 1).Any(x => x.Key == StackKey(item));
 
         /// <summary>
         /// Counts only groups of two or more. For example, 3 such groups give 1 + 3 × 0.25 = 1.75

@@ -13,10 +13,10 @@ namespace EverythingMotive
             // Logger is set first so patch code can log. PatchAll then runs per listed class, so a
             // new patch class needs its own line here.
             Plugin.Logger = base.Logger;
-            (new Harmony("ro.talrelor.telvavex.everythingmotive")).PatchAll(typeof(AssetManager));
-            (new Harmony("ro.talrelor.telvavex.everythingmotive")).PatchAll(typeof(PlayerAddPerk));
-            (new Harmony("ro.talrelor.telvavex.everythingmotive")).PatchAll(typeof(ItemWeight));
-            Plugin.Logger.LogInfo((object)"Everything Motive has loaded!");
+            new Harmony("ro.talrelor.telvavex.everythingmotive").PatchAll(typeof(AssetManager));
+            new Harmony("ro.talrelor.telvavex.everythingmotive").PatchAll(typeof(PlayerAddPerk));
+            new Harmony("ro.talrelor.telvavex.everythingmotive").PatchAll(typeof(ItemWeight));
+            Plugin.Logger.LogInfo("Everything Motive has loaded!");
         }
     }
 }

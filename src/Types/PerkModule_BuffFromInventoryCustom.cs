@@ -136,7 +136,7 @@ namespace EverythingMotive.Types
         {
             float mult = GetMults();
             // An empty string hides the counter when nothing matches.
-            return mult == 0 ? "" : ((int)System.MathF.Abs(mult)).ToString();
+            return mult == 0 ? "" : ((int)MathF.Abs(mult)).ToString();
         }
 
         public override string GetDescriptionFromKey(string key)

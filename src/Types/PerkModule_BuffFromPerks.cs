@@ -81,7 +81,7 @@ namespace EverythingMotive.Types
         {
             // Sums stackAmount, so a perk at 3 stacks counts 3. This perk counts itself when its
             // id is listed or the lookup is empty. No player gives 0.
-            return (perkPlayer == null ? new List<Perk>() : perkPlayer.perks).Where(x => lookup.Count == 0 || (lookup).Contains(x.id)).Sum(x => x.stackAmount);
+            return (perkPlayer == null ? new List<Perk>() : perkPlayer.perks).Where(x => lookup.Count == 0 || lookup.Contains(x.id)).Sum(x => x.stackAmount);
         }
 
         public override void OnDestroy(Perk p)
@@ -121,7 +121,7 @@ namespace EverythingMotive.Types
         {
             float mult = GetMults();
             // Truncates to a whole number, and an empty string hides a zero count.
-            return mult == 0 ? "" : ((int)mult).ToString();;
+            return mult == 0 ? "" : ((int)mult).ToString();
         }
 
         public override string GetDescriptionFromKey(string key)

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using HarmonyLib;
@@ -133,7 +132,7 @@ namespace EverythingMotive.Types
         {
             // For example, 3 × 1.5 = 4.5 is shown as "4".
             float mult = GetMults() * GetStacks(true);
-            return mult == 0 ? "" : ((int)mult).ToString();;
+            return mult == 0 ? "" : ((int)mult).ToString();
         }
 
         public override string GetDescriptionFromKey(string key)

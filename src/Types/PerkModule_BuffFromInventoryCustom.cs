@@ -75,9 +75,7 @@ namespace EverythingMotive.Types
             // Starts at one item's worth until the first Update recounts.
             currentBuff.SetMultiplier(1f * buffMultiplier);
             // Built once here, so changes to lookup after Initialize are not seen.
-            var temp = new HashSet<string>();
-            foreach (var look in lookup) temp.Add(look);
-            lookupSet = temp;
+            lookupSet = new HashSet<string>(lookup);
         }
 
         public override void Update()

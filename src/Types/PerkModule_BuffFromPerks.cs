@@ -63,9 +63,7 @@ namespace EverythingMotive.Types
             // currentLookup are ignored.
             if (lookup == null)
             {
-                var temp = new HashSet<string>();
-                foreach (var look in currentLookup) temp.Add(look);
-                lookup = temp;
+                lookup = new HashSet<string>(currentLookup);
             }
 
             currentBuff.SetMultiplier(1f * buffMultiplier);

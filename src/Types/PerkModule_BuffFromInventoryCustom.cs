@@ -88,9 +88,9 @@ namespace EverythingMotive.Types
 
         public float GetMults()
         {
-        // Counts items, not kinds, so three identical foods count 3. With ItemTag, an item counts
-        // once however many of its tags match.
-        return Enumerable.Count(Inventory.instance.GetItems(true, checkHands, true), ItemInLookup);
+            // Counts items, not kinds, so three identical foods count 3. With ItemTag, an item counts
+            // once however many of its tags match.
+            return Inventory.instance.GetItems(true, checkHands, true).Count(ItemInLookup);
         }
 
         public bool ItemInLookup(Item item) => (lookupSet.Count == 0
@@ -113,7 +113,7 @@ namespace EverythingMotive.Types
         public override float GetStatBuff(string key, bool total = false)
         {
             float currentStackMult = 1f;
-            if (perk != null & total)
+            if (perk != null && total)
             {
                 currentStackMult = Mathf.Max(perk.GetStackEvaluationMultiplier(), 1f);
             }

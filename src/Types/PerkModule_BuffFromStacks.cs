@@ -107,7 +107,7 @@ namespace EverythingMotive.Types
         public override float GetStatBuff(string key, bool total = false)
         {
             float currentStackMult = 1f;
-            if (perk != null & total)
+            if (perk != null && total)
             {
                 currentStackMult = Mathf.Max(perk.GetStackEvaluationMultiplier(), 1f);
             }

@@ -25,11 +25,11 @@ namespace EverythingMotive.Resources
                 return ret;
             // Spaces are stripped for ids and asset paths. For example, "Climber Motive" gives
             // "Perk_ClimberMotive" and "Cards/Perk_Card_ClimberMotive.png".
-            string name2 = name.Replace(" ", string.Empty);
+            string spacelessName = name.Replace(" ", string.Empty);
             Perk p = ScriptableObject.CreateInstance<Perk>();
             p.tags = new List<string>(2) { "standard", "tier2" };
-            p.name = "Perk_T2_" + name2;
-            p.id = "Perk_" + name2;
+            p.name = "Perk_T2_" + spacelessName;
+            p.id = "Perk_" + spacelessName;
             p.description = string.Join("\n", descStuff);
             if (!string.IsNullOrWhiteSpace(flavor))
                 p.flavorText = flavor;
@@ -52,8 +52,8 @@ namespace EverythingMotive.Resources
             // Each description carries CheatingDescription to match this.
             p.competitive = false;
             p.perkFrame = SpriteResources.PerkFrame;
-            p.perkCard = SpriteResources.GetSpriteFromModResources($"Cards/Perk_Card_{name2}.png");
-            p.icon = SpriteResources.GetSpriteFromModResources($"Icons/Perk_Icon_{name2}.png");
+            p.perkCard = SpriteResources.GetSpriteFromModResources($"Cards/Perk_Card_{spacelessName}.png");
+            p.icon = SpriteResources.GetSpriteFromModResources($"Icons/Perk_Icon_{spacelessName}.png");
             // An empty own buff list with useBuff off. Stat changes come from the module
             // containers.
             p.buff = new BuffContainer
@@ -74,11 +74,11 @@ namespace EverythingMotive.Resources
         {
             if (PerkCache.TryGetValue(name, out Perk ret))
                 return ret;
-            string name2 = name.Replace(" ", string.Empty);
+            string spacelessName = name.Replace(" ", string.Empty);
             Perk p = ScriptableObject.CreateInstance<Perk>();
             p.tags = new List<string>(1) { "chimney" };
-            p.name = "Perk_C1_" + name2;
-            p.id = "Perk_Chimney_" + name2;
+            p.name = "Perk_C1_" + spacelessName;
+            p.id = "Perk_Chimney_" + spacelessName;
             p.description = string.Join("\n", descStuff);
             if (!string.IsNullOrWhiteSpace(flavor))
                 p.flavorText = flavor;
@@ -99,8 +99,8 @@ namespace EverythingMotive.Resources
             };
             p.competitive = false;
             p.perkFrame = SpriteResources.ChimneyPerkFrame;
-            p.perkCard = SpriteResources.GetSpriteFromModResources($"Cards/Perk_Card_{name2}.png");
-            p.icon = SpriteResources.GetSpriteFromModResources($"Icons/Perk_Icon_{name2}.png");
+            p.perkCard = SpriteResources.GetSpriteFromModResources($"Cards/Perk_Card_{spacelessName}.png");
+            p.icon = SpriteResources.GetSpriteFromModResources($"Icons/Perk_Icon_{spacelessName}.png");
             p.buff = new BuffContainer
             {
                 buffs = new List<BuffContainer.Buff>()

@@ -85,9 +85,9 @@ namespace EverythingMotive.Types
 
         /// <summary>
         /// Counts only groups of two or more. For example, 3 such groups give 1 + 3 × 0.25 = 1.75
-        /// with muld, or 4 without.
+        /// when weighted, or 4 when not.
         /// </summary>
-        public float GetStacks(bool muld) => 1 + ItemsGroupedByStacks.Count(x => x.Count() > 1) * (muld ? 0.25f : 1);
+        public float GetStacks(bool weighted) => 1 + ItemsGroupedByStacks.Count(x => x.Count() > 1) * (weighted ? 0.25f : 1);
 
         /// <summary>
         /// Items beyond the first in each stack: groups of 3, 2 and 1 give 2 + 1 + 0 = 3.

@@ -10,7 +10,7 @@ namespace EverythingMotive.Resources
         /// at amnt but its max is fov. A zero loseRate with loseOverTime off leaves strength to the
         /// module's multiplier.
         /// </summary>
-        public static BuffContainer CreateBuffContainer(string name, float amnt = 0.3f, float fov = 10f, float mult = 1f) { return new BuffContainer
+        public static BuffContainer CreateBuffContainer(string name, float amnt = 0.3f, float fov = 10f, float mult = 1f) => new BuffContainer
         {
             id = "Perk_" + name.Replace(" ", string.Empty), loseRate = 0f, loseOverTime = false, multiplier = mult, buffs = new List<BuffContainer.Buff>(6)
             {
@@ -51,6 +51,6 @@ namespace EverythingMotive.Resources
                     maxAmount = fov
                 }
             }
-        };}
+        };
     }
 }

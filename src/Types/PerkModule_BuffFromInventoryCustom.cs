@@ -93,8 +93,8 @@ namespace EverythingMotive.Types
             return Inventory.instance.GetItems(true, checkHands, true).Count(ItemInLookup);
         }
 
-        public bool ItemInLookup(Item item) => (lookupSet.Count == 0
-                   || (lookupKind == Kind.ItemTag ? item.itemTags.Any(p => lookupSet.Contains(p)) : lookupSet.Contains(item.prefabName)));
+        public bool ItemInLookup(Item item) => lookupSet.Count == 0
+            || (lookupKind == Kind.ItemTag ? item.itemTags.Any(p => lookupSet.Contains(p)) : lookupSet.Contains(item.prefabName));
 
         public override void OnDestroy(Perk p)
         {
